@@ -12,10 +12,8 @@ public class AnimLooper : MonoBehaviour {
 	
 		var theAnimation = (Animation) GetComponentInChildren(typeof(Animation));
 		
-		// The null check is on the child animation, while the loop walks this object's own
-		// animation component.
 		if (theAnimation) {
-			foreach (AnimationState state in animation) {
+			foreach (AnimationState state in theAnimation) {
 				state.speed = state.speed * speedMultiplier;
 				if (negativeSpeed) {
 					state.speed = state.speed * -1;
