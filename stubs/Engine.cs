@@ -83,6 +83,7 @@ namespace UnityEngine {
 
 		/// <summary>Empties the scene, the clock and the input, as between levels or tests.</summary>
 		public static void Clear() {
+			objects.ForEach(aObject => aObject.destroyed = true);
 			objects.Clear();
 			coroutines.Clear();
 			destroys.Clear();

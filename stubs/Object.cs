@@ -151,6 +151,12 @@ namespace UnityEngine {
 	public class MonoBehaviour : Component {
 		internal bool started;
 
+		internal override Object Clone() {
+			var theClone = (MonoBehaviour)base.Clone();
+			theClone.started = false;
+			return theClone;
+		}
+
 		/// <summary>
 		/// Runs the routine at once up to its first yield; the loop resumes it when its wait is over.
 		/// </summary>
