@@ -34,9 +34,8 @@ public class EnemyGroundMovement : MonoBehaviour {
 		theDir.y = 0;
 		Vector3 theNormalizedDir = theDir.normalized;
 
-		// A normalized vector's length is 1, or 0 on top of the player. So with minDist below 1
-		// this only stops at zero distance.
-		if (theNormalizedDir.magnitude <= minDist) {
+		// Stops pushing within minDist of the player, measured on the ground.
+		if (theDir.magnitude <= minDist) {
 			return;
 		}
 		

@@ -19,6 +19,16 @@ public class EnemyTests {
 	}
 
 	[Fact]
+	public void EnemyStopsPushingWithinMinDistOfThePlayer() {
+		Level theLevel = Level.Build();
+		GameObject theNear = Scene.Spawn(theLevel.enemyPrefab, new Vector3(0, 0, 0.3f));
+		GameObject theFar = Scene.Spawn(theLevel.enemyPrefab, new Vector3(0, 0, 2));
+		theLevel.Run("3");
+		Assert.Equal(0, theNear.rigidbody.velocity.z);
+		Assert.True(theFar.rigidbody.velocity.z < 0);
+	}
+
+	[Fact]
 	public void HitboxKnocksBackAndHurtsOnlyAnotherTeamThenTheBodyRightsAndChasesAgain() {
 		Level theLevel = Level.Build();
 		GameObject theEnemy = Scene.Spawn(theLevel.enemyPrefab, new Vector3(2.5f, 0, 1));
