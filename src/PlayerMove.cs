@@ -52,8 +52,7 @@ public class PlayerMove : MonoBehaviour
 						// Get inputs
 						float movX = Input.GetAxisRaw ("Horizontal");
 						float movZY = Input.GetAxisRaw ("Vertical");
-						// Never set true here, so the jump branch below does not run.
-						bool jump = false;
+						bool jump = Input.GetButtonDown ("Jump");
 				
 						// Create vector for movement direction
 						Vector3 movementDir = new Vector3 (movX, 0, movZY);

@@ -29,6 +29,21 @@ public class PlayerTests {
 	}
 
 	[Fact]
+	public void JumpLiftsAGroundedPlayerWithTheJumpThenFallClipsUntilItLands() {
+		Level theLevel = Level.Build();
+		theLevel.Run("5");
+		theLevel.Run("10 jump");
+		Assert.InRange(theLevel.player.transform.position.y, 0.5f, 1);
+		Assert.True(Scene.Clips(theLevel).IsPlaying("jump"));
+		theLevel.Run("20");
+		Assert.True(Scene.Clips(theLevel).IsPlaying("fall"));
+
+		theLevel.Run("100");
+		Assert.Equal(0, theLevel.player.transform.position.y);
+		Assert.True(Scene.Clips(theLevel).IsPlaying("idle"));
+	}
+
+	[Fact]
 	public void AttackSpawnsOneHitboxAtATimeForItsLengthAndHurtsACastleNearby() {
 		Level theLevel = Level.Build();
 		theLevel.player.transform.position = new Vector3(18, 0, 0);
