@@ -60,5 +60,9 @@ public class GameManager {
 		return theNearestCastle;
 	}
 
-	public virtual void Reset() {}
+	public virtual void Reset() {
+		playerObject = null;
+		playerTransform = null;
+		castlesArray = new UnityScript.Lang.Array();
+	}
 }

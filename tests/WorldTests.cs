@@ -67,13 +67,17 @@ public class WorldTests {
 	}
 
 	[Fact]
-	public void GameManagerKnowsThePlayersPositionAndTheNearestCastle() {
+	public void GameManagerKnowsThePlayersPositionAndTheNearestCastleUntilReset() {
 		Level theLevel = Level.Build();
 		Assert.Equal(Vector3.zero, GameManager.Singleton().PlayerPos());
 		theLevel.Run("20 left");
 		Assert.Equal(theLevel.player.transform.position, GameManager.Singleton().PlayerPos());
 		Assert.Same(theLevel.firstCastle.GetComponent(typeof(Castle)), GameManager.Singleton().NearestCastle(Vector3.zero));
 		Assert.Same(theLevel.secondCastle.GetComponent(typeof(Castle)), GameManager.Singleton().NearestCastle(new Vector3(40, 0, 0)));
+
+		GameManager.Singleton().Reset();
+		Assert.Null(GameManager.Singleton().NearestCastle(Vector3.zero));
+		Assert.Equal(Vector3.zero, GameManager.Singleton().PlayerPos());
 	}
 
 	[Fact]
