@@ -26,6 +26,8 @@ public class PlayerTests {
 		theLevel.Run("1");
 		Assert.True(Scene.Clips(theLevel).IsPlaying("idle"));
 		Assert.False(Scene.Clips(theLevel).IsPlaying("run"));
+		((PlayerAnimation)theLevel.player.GetComponent(typeof(PlayerAnimation))).DidDie();
+		Assert.False(Scene.Clips(theLevel).IsPlaying("idle"));
 	}
 
 	[Fact]
