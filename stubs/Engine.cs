@@ -62,16 +62,19 @@ namespace UnityEngine {
 			Physics.Step();
 			foreach (MonoBehaviour theBehaviour in theBehaviours) Call(theBehaviour, "Update");
 			foreach (var theCoroutine in coroutines.ToArray()) {
-				if (theCoroutine.owner.Gone || Time.time >= theCoroutine.at - 0.0001f) {
+				if (theCoroutine.owner.Gone || Due(theCoroutine.at)) {
 					coroutines.Remove(theCoroutine);
 					if (!theCoroutine.owner.Gone) theCoroutine.owner.StartCoroutine(theCoroutine.routine);
 				}
 			}
-			foreach (var theDestroy in destroys.ToArray().Where(aDestroy => Time.time >= aDestroy.at - 0.0001f)) {
+			foreach (var theDestroy in destroys.ToArray().Where(aDestroy => Due(aDestroy.at))) {
 				destroys.Remove(theDestroy);
 				Remove(theDestroy.target);
 			}
 		}
+
+		/// <summary>Whether a wait or a delay ending at that time is over, allowing for float rounding.</summary>
+		static bool Due(float aTime) => Time.time >= aTime - 0.0001f;
 
 		static void Remove(GameObject aObject) {
 			if (aObject == null || aObject.destroyed) return;

@@ -27,6 +27,7 @@ namespace UnityEngine {
 		public static Object Instantiate(Object aOriginal, Vector3 aPosition, Quaternion aRotation) {
 			var theCopies = new Dictionary<Object, Object>();
 			Transform theCopy = Copy(((GameObject)aOriginal).transform, null, theCopies);
+			Object Inside(Object aReference) => aReference != null && theCopies.TryGetValue(aReference, out Object theInside) ? theInside : aReference;
 			foreach (Object theObject in theCopies.Values) {
 				for (Type theType = theObject.GetType(); theType != typeof(Object); theType = theType.BaseType) {
 					foreach (var theField in theType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)) {
@@ -34,11 +35,11 @@ namespace UnityEngine {
 						if (theValue is Object[] theArray) {
 							theArray = (Object[])theArray.Clone();
 							for (int i = 0; i < theArray.Length; i++) {
-								theArray[i] = theArray[i] != null && theCopies.TryGetValue(theArray[i], out Object theInside) ? theInside : theArray[i];
+								theArray[i] = Inside(theArray[i]);
 							}
 							theField.SetValue(theObject, theArray);
-						} else if (theValue is Object theReference && theCopies.TryGetValue(theReference, out Object theInside)) {
-							theField.SetValue(theObject, theInside);
+						} else if (theValue is Object theReference) {
+							theField.SetValue(theObject, Inside(theReference));
 						}
 					}
 				}
