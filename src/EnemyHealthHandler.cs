@@ -7,7 +7,7 @@ public class EnemyHealthHandler : MonoBehaviour {
 
 	public virtual void Die() {
 		// Effects are spawned before the object is destroyed, at its last position.
-		GameObject theEffects = (GameObject) Instantiate(deathEffects, transform.position, Quaternion.identity);
+		Instantiate(deathEffects, transform.position, Quaternion.identity);
 		Destroy(gameObject);
 	}
 	

@@ -12,7 +12,6 @@ public class Knockable : MonoBehaviour {
 	public virtual IEnumerator KnockbackFromPos(Vector3 aPos, float aKnockback, float aKnockSecs) {
 		if (rigidbody) {
 			float theGetUpTime = 0.2f;
-			float theTotalKnockTime = aKnockSecs + theGetUpTime;
 			bool theUsedGravity = rigidbody.useGravity;
 
 			rigidbody.useGravity = true;
