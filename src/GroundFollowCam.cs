@@ -21,13 +21,13 @@ public class GroundFollowCam : MonoBehaviour {
 		thePos.x = Mathf.Lerp(transform.position.x, followedTransform.position.x, Time.deltaTime * 3);
 		transform.position = thePos;
 
-		Ray theyCast = new Ray(transform.position, new Vector3(0, -1, 0));
+		Ray theRay = new Ray(transform.position, new Vector3(0, -1, 0));
 		RaycastHit theHit;
 
 		float theYPos = 1.0f;
 		// Rays up to 100 units down count only if they hit CamGround. Otherwise the camera matches
 		// the target's height.
-		if (Physics.Raycast(theyCast, out theHit, 100) && theHit.collider.GetComponent(typeof(CamGround))) {
+		if (Physics.Raycast(theRay, out theHit, 100) && theHit.collider.GetComponent(typeof(CamGround))) {
 			theYPos = theHit.point.y + groundDist;
 		} else {
 			theYPos = followedTransform.position.y;
